@@ -33,7 +33,7 @@ namespace AldaLix.BookmarkManager
         public void LoadFavIcons()
         {
             m_Model.DBHelperObj.ClearParameters();
-            m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.SELECT, "LoadAllIcons", false);
+            m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Select, "LoadAllIcons", false);
 
             if (m_Model.DBHelperObj.HasRows())
             {
@@ -145,7 +145,7 @@ namespace AldaLix.BookmarkManager
 
                 m_Model.DBHelperObj.ClearParameters();
                 m_Model.DBHelperObj.AddParameters("imagehash", ImageHash);
-                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.SELECT, "GetIconID", false);
+                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Select, "GetIconID", false);
 
                 // An existing hash returns early without an insert, which is what deduplicates
                 // icons.
@@ -157,13 +157,13 @@ namespace AldaLix.BookmarkManager
                 m_Model.DBHelperObj.ClearParameters();
                 m_Model.DBHelperObj.AddParameters("imagehash", ImageHash);
                 m_Model.DBHelperObj.AddParameters("imagedata", ImageBytes);
-                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.INSERT, "AddIcon", false);
+                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Insert, "AddIcon", false);
 
                 int? ImageID = 0;
 
                 m_Model.DBHelperObj.ClearParameters();
                 m_Model.DBHelperObj.AddParameters("imagehash", ImageHash);
-                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.SELECT, "GetIconID", false);
+                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Select, "GetIconID", false);
 
                 if (m_Model.DBHelperObj.HasRows())
                 {

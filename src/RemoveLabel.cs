@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using AldaLix.Model;
-using AldaLix.BookmarkManager.Params;
-using AldaLix.CommonUI;
 
 namespace AldaLix.BookmarkManager
 {

@@ -4,7 +4,9 @@ using Lucene.Net.Analysis;
 using Lucene.Net.Store;
 using Lucene.Net.Index;
 using Lucene.Net.Documents;
-using Lucene.Net.QueryParsers;
+using Lucene.Net.QueryParsers.Classic;
+using Lucene.Net.Analysis.Core;
+using Lucene.Net.Util;
 
 using System.Collections.Generic;
 using Lucene.Net.Search;
@@ -75,17 +77,17 @@ namespace AldaLix.BookmarkManager
                 System.IO.Directory.CreateDirectory(m_IndexPath);
             }
 
-            m_Directory = FSDirectory.GetDirectory(m_IndexPath);
+            m_Directory = FSDirectory.Open(m_IndexPath);
             // SimpleAnalyzer splits on non-letters and lowercases, so digits never become
             // searchable terms.
-            m_Analyzer = new SimpleAnalyzer();
+            m_Analyzer = new SimpleAnalyzer(LuceneVersion.LUCENE_48);
         }
 
         public void Close()
         {
             if(m_Directory != null)
             {
-                m_Directory.Close();
+                m_Directory.Dispose();
                 m_Directory = null;
             }
         }
@@ -107,7 +109,7 @@ namespace AldaLix.BookmarkManager
                 throw new Exception("Index searcher is open.");
             }
 
-            m_Writer = new IndexWriter(m_Directory, m_Analyzer);
+            m_Writer = new IndexWriter(m_Directory, new IndexWriterConfig(LuceneVersion.LUCENE_48, m_Analyzer));
         }
 
         public void AddDocument(int ID, string Title, string URL, string Categories, string Type)
@@ -120,14 +122,14 @@ namespace AldaLix.BookmarkManager
             Document MyDoc = new Document();
             // The id is stored untokenized so it is returned with hits and can be matched exactly
             // for updates and deletes.
-            MyDoc.Add(new Field("id", ID.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED));
+            MyDoc.Add(new Field("id", ID.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
             // "general" merges title, address and categories so that a query with no field name
             // searches all three.
-            MyDoc.Add(new Field("general", Title + " " + URL + " " + Categories, Field.Store.NO, Field.Index.TOKENIZED));
-            MyDoc.Add(new Field("title", Title, Field.Store.NO, Field.Index.TOKENIZED));
-            MyDoc.Add(new Field("url", URL, Field.Store.NO, Field.Index.TOKENIZED));
-            MyDoc.Add(new Field("categories", Categories, Field.Store.NO, Field.Index.TOKENIZED));
-            MyDoc.Add(new Field("type", Type, Field.Store.NO, Field.Index.UN_TOKENIZED));
+            MyDoc.Add(new Field("general", Title + " " + URL + " " + Categories, Field.Store.NO, Field.Index.ANALYZED));
+            MyDoc.Add(new Field("title", Title, Field.Store.NO, Field.Index.ANALYZED));
+            MyDoc.Add(new Field("url", URL, Field.Store.NO, Field.Index.ANALYZED));
+            MyDoc.Add(new Field("categories", Categories, Field.Store.NO, Field.Index.ANALYZED));
+            MyDoc.Add(new Field("type", Type, Field.Store.NO, Field.Index.NOT_ANALYZED));
 
             m_Writer.AddDocument(MyDoc);
         }
@@ -140,12 +142,12 @@ namespace AldaLix.BookmarkManager
             }
 
             Document MyDoc = new Document();
-            MyDoc.Add(new Field("id", ID.ToString(), Field.Store.YES, Field.Index.UN_TOKENIZED));
-            MyDoc.Add(new Field("general", Title + " " + URL + " " + Categories, Field.Store.NO, Field.Index.TOKENIZED));
-            MyDoc.Add(new Field("title", Title, Field.Store.NO, Field.Index.TOKENIZED));
-            MyDoc.Add(new Field("url", URL, Field.Store.NO, Field.Index.TOKENIZED));
-            MyDoc.Add(new Field("categories", Categories, Field.Store.NO, Field.Index.TOKENIZED));
-            MyDoc.Add(new Field("type", Type, Field.Store.NO, Field.Index.UN_TOKENIZED));
+            MyDoc.Add(new Field("id", ID.ToString(), Field.Store.YES, Field.Index.NOT_ANALYZED));
+            MyDoc.Add(new Field("general", Title + " " + URL + " " + Categories, Field.Store.NO, Field.Index.ANALYZED));
+            MyDoc.Add(new Field("title", Title, Field.Store.NO, Field.Index.ANALYZED));
+            MyDoc.Add(new Field("url", URL, Field.Store.NO, Field.Index.ANALYZED));
+            MyDoc.Add(new Field("categories", Categories, Field.Store.NO, Field.Index.ANALYZED));
+            MyDoc.Add(new Field("type", Type, Field.Store.NO, Field.Index.NOT_ANALYZED));
 
             // Replaces any document with the same id term; if none exists it acts as an add.
             m_Writer.UpdateDocument(new Lucene.Net.Index.Term("id", ID.ToString()), MyDoc);
@@ -167,9 +169,9 @@ namespace AldaLix.BookmarkManager
             {
                 // The index is optimized on every close, which merges segments and can be slow on
                 // a large index.
-                m_Writer.Optimize();
-                m_Writer.Flush();
-                m_Writer.Close();
+                m_Writer.ForceMerge(1);
+                m_Writer.Commit();
+                m_Writer.Dispose();
                 m_Writer = null;
             }
         }
@@ -192,15 +194,15 @@ namespace AldaLix.BookmarkManager
             }
 
             // Replaces the directory that Open set without closing it first.
-            m_Directory = FSDirectory.GetDirectory(m_IndexPath);
-            m_Searcher = new IndexSearcher(m_Directory);
+            m_Directory = FSDirectory.Open(m_IndexPath);
+            m_Searcher = new IndexSearcher(DirectoryReader.Open(m_Directory));
         }
         
         public void CloseIndexSearcher()
         {
             if(m_Searcher != null)
             {
-                m_Searcher.Close();
+                m_Searcher.IndexReader.Dispose();
                 m_Searcher = null;
             }
         }
@@ -216,24 +218,24 @@ namespace AldaLix.BookmarkManager
 
             // Query terms without a field name go to "general", and queries use the same analyzer
             // as indexing so terms match.
-            QueryParser Parser = new QueryParser("general", m_Analyzer);
+            QueryParser Parser = new QueryParser(LuceneVersion.LUCENE_48, "general", m_Analyzer);
 
             Query MyQuery = Parser.Parse(QueryString);
             
-            Hits Hits = m_Searcher.Search(MyQuery);
+            TopDocs Hits = m_Searcher.Search(MyQuery, m_Searcher.IndexReader.MaxDoc + 1);
 
-            if (Hits.Length() == 0)
+            if (Hits.TotalHits == 0)
             {
                 // No hits returns null rather than an empty list; callers must check for null.
                 return null;
             }
             else
             {
-                Results = new List<int>(Hits.Length());
+                Results = new List<int>(Hits.TotalHits);
 
-                for(int i = 0; i < Hits.Length(); i++)
+                for(int i = 0; i < Hits.ScoreDocs.Length; i++)
                 {
-                    Document doc = Hits.Doc(i);
+                    Document doc = m_Searcher.Doc(Hits.ScoreDocs[i].Doc);
 
                     Results.Add(Convert.ToInt32(doc.Get("id")));
                 }

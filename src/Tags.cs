@@ -32,7 +32,7 @@ namespace AldaLix.BookmarkManager
             m_TagsDic.Clear();
 
             m_Model.DBHelperObj.ClearParameters();
-            m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.SELECT, "GetAllTagsWithDetails", false);
+            m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Select, "GetAllTagsWithDetails", false);
            
             if (m_Model.DBHelperObj.HasRows())
             {
@@ -79,12 +79,12 @@ namespace AldaLix.BookmarkManager
                 m_Model.DBHelperObj.AddParameters("tag", TagStr);
                 // If the insert throws (for example on a duplicate tag), the catch below runs and
                 // null is returned even though the tag already exists.
-                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.INSERT, "AddTag", false);
+                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Insert, "AddTag", false);
 
                 m_Model.DBHelperObj.ClearParameters();
                 m_Model.DBHelperObj.AddParameters("tag", TagStr);
                 // The new ID is read back by text because the insert does not return it.
-                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.SELECT, "GetTag", false);
+                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Select, "GetTag", false);
 
                 if (m_Model.DBHelperObj.HasRows())
                 {
@@ -135,7 +135,7 @@ namespace AldaLix.BookmarkManager
 
                         m_Model.DBHelperObj.ClearParameters();
                         m_Model.DBHelperObj.AddParameters("tag", TagStr);
-                        m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.SELECT, "GetTag", false);
+                        m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Select, "GetTag", false);
 
                         if (m_Model.DBHelperObj.HasRows())
                         {
@@ -156,11 +156,11 @@ namespace AldaLix.BookmarkManager
                         {
                             m_Model.DBHelperObj.ClearParameters();
                             m_Model.DBHelperObj.AddParameters("tag", TagStr);
-                            m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.INSERT, "AddTag", false);
+                            m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Insert, "AddTag", false);
 
                             m_Model.DBHelperObj.ClearParameters();
                             m_Model.DBHelperObj.AddParameters("tag", TagStr);
-                            m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.SELECT, "GetTag", false);
+                            m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Select, "GetTag", false);
 
                             if (m_Model.DBHelperObj.HasRows())
                             {
@@ -256,7 +256,7 @@ namespace AldaLix.BookmarkManager
             {
                 m_Model.DBHelperObj.ClearParameters();
                 m_Model.DBHelperObj.AddParameters("tagid", TagID);
-                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.DELETE, "DeleteTag", false);
+                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Delete, "DeleteTag", false);
 
                 // Removed from the cache only after the database delete succeeds, since an
                 // exception skips straight to the catch.
@@ -281,7 +281,7 @@ namespace AldaLix.BookmarkManager
                 m_Model.DBHelperObj.AddParameters("tagtext", TagText);
                 m_Model.DBHelperObj.AddParameters("tagid", TagID);
 
-                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.UPDATE, "RenameTag", false);
+                m_Model.DBHelperObj.QueryDataStore(QueryTypeEnum.Update, "RenameTag", false);
 
                 // Remove the old and add the new tag.
                 Tag NewTag = new Tag(TagID, TagText);

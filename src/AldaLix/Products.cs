@@ -1,0 +1,7 @@
+namespace AldaLix
+{
+    public enum Products
+    {
+        PlanSharp
+    }
+}

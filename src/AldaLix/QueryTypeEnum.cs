@@ -1,0 +1,10 @@
+namespace AldaLix
+{
+    public enum QueryTypeEnum
+    {
+        Select,
+        Insert,
+        Update,
+        Delete
+    }
+}
