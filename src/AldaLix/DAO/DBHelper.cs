@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using System.Collections.Generic;
@@ -10,14 +11,17 @@ namespace AldaLix.DAO.DBHelper
     /// <summary>
     /// The data store: one SQLite database file, made on first use from Schema.sql. Each query name
     /// maps to its SQL in Queries.xml; both files ship beside the program. A Select keeps its
-    /// reader open for the Get and Read members until the next query runs.
+    /// rows, read at once so that no lock stays on the file, for the Get and Read members until
+    /// the next query runs.
     /// </summary>
     public class DBHelper
     {
         private SqliteConnection m_Connection;
         private Dictionary<string, string> m_Queries;
         private List<SqliteParameter> m_Parameters;
-        private SqliteDataReader m_Reader;
+        private List<string> m_Columns;
+        private List<object[]> m_Rows;
+        private int m_Row;
 
         public DBHelper(string DatabaseFile)
         {
@@ -39,7 +43,7 @@ namespace AldaLix.DAO.DBHelper
             m_Queries = XDocument.Load(Path.Combine(ProgramFolder, "Queries.xml")).Root.Elements("query")
                 .ToDictionary(Query => (string)Query.Attribute("name"), Query => Query.Value.Trim());
             m_Parameters = new List<SqliteParameter>();
-            m_Reader = null;
+            m_Rows = new List<object[]>();
         }
 
         public void ClearParameters()
@@ -61,67 +65,77 @@ namespace AldaLix.DAO.DBHelper
         /// </summary>
         public void QueryDataStore(QueryTypeEnum QueryType, string QueryName, bool bStoredProcedure)
         {
-            if (m_Reader != null)
-            {
-                m_Reader.Dispose();
-                m_Reader = null;
-            }
+            m_Rows = new List<object[]>();
+            m_Row = -1;
 
-            SqliteCommand Command = m_Connection.CreateCommand();
-            Command.CommandText = m_Queries[QueryName];
-            Command.Parameters.AddRange(m_Parameters);
+            using (SqliteCommand Command = m_Connection.CreateCommand())
+            {
+                Command.CommandText = m_Queries[QueryName];
+                Command.Parameters.AddRange(m_Parameters);
 
-            if (QueryType == QueryTypeEnum.Select)
-            {
-                m_Reader = Command.ExecuteReader();
-            }
-            else
-            {
-                using (Command)
+                if (QueryType != QueryTypeEnum.Select)
                 {
                     Command.ExecuteNonQuery();
+                    return;
+                }
+
+                using (SqliteDataReader Reader = Command.ExecuteReader())
+                {
+                    m_Columns = Enumerable.Range(0, Reader.FieldCount).Select(Reader.GetName).ToList();
+                    while (Reader.Read())
+                    {
+                        object[] Values = new object[Reader.FieldCount];
+                        Reader.GetValues(Values);
+                        m_Rows.Add(Values);
+                    }
                 }
             }
         }
 
         public bool HasRows()
         {
-            return m_Reader.HasRows;
+            return m_Rows.Count > 0;
         }
 
         public bool ReadFirst()
         {
-            return m_Reader.Read();
+            m_Row = 0;
+            return m_Rows.Count > 0;
         }
 
         public bool Read()
         {
-            return m_Reader.Read();
+            return ++m_Row < m_Rows.Count;
         }
 
         public int GetOrdinal(string ColumnName)
         {
-            return m_Reader.GetOrdinal(ColumnName);
+            return m_Columns.IndexOf(ColumnName);
         }
 
         public int? GetInt32(int Ordinal)
         {
-            return m_Reader.IsDBNull(Ordinal) ? (int?)null : m_Reader.GetInt32(Ordinal);
+            return IsNull(Ordinal) ? (int?)null : Convert.ToInt32(m_Rows[m_Row][Ordinal]);
         }
 
         public string GetString(int Ordinal)
         {
-            return m_Reader.IsDBNull(Ordinal) ? null : m_Reader.GetString(Ordinal);
+            return IsNull(Ordinal) ? null : Convert.ToString(m_Rows[m_Row][Ordinal], CultureInfo.InvariantCulture);
         }
 
         public DateTime? GetDateTime(int Ordinal)
         {
-            return m_Reader.IsDBNull(Ordinal) ? (DateTime?)null : m_Reader.GetDateTime(Ordinal);
+            return IsNull(Ordinal) ? (DateTime?)null : DateTime.Parse((string)m_Rows[m_Row][Ordinal], CultureInfo.InvariantCulture);
         }
 
         public byte[] GetBytes(int Ordinal)
         {
-            return m_Reader.IsDBNull(Ordinal) ? null : m_Reader.GetFieldValue<byte[]>(Ordinal);
+            return IsNull(Ordinal) ? null : (byte[])m_Rows[m_Row][Ordinal];
+        }
+
+        private bool IsNull(int Ordinal)
+        {
+            return m_Rows[m_Row][Ordinal] is DBNull;
         }
     }
 }
