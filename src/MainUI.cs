@@ -380,7 +380,15 @@ namespace AldaLix.BookmarkManager
 
             try
             {
-                Process.Start(Address);
+                // Mono's shell execute finds no opener, so on Unix the system's opener is named.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                {
+                    Process.Start("xdg-open", "\"" + Address + "\"");
+                }
+                else
+                {
+                    Process.Start(Address);
+                }
             }
             catch (Exception)
             {

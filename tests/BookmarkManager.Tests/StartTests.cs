@@ -10,11 +10,9 @@ namespace AldaLix.BookmarkManager.Tests
     public class StartTests : UITest
     {
         [Fact]
-        public void StartListsEveryBookmarkWithCategoriesAndIcon()
+        public void StartListsEveryBookmarkWithCategoriesAndIcon() => OnUIThread(() =>
         {
             PSModel M = LoadModel();
-            int Trial = 0;
-            Assert.True(M.CTT(ref Trial));
             string IconFile = Path.Combine(FilesFolder, "notes.txt");
             File.WriteAllText(IconFile, "notes");
             int FileID = M.BookmarksObj.AddBookmark("Notes", IconFile);
@@ -37,12 +35,13 @@ namespace AldaLix.BookmarkManager.Tests
             Assert.True(UI.BookmarksList.SmallImageList.Images.ContainsKey(Hash));
             Assert.Equal(new[] { "home", "work" }, UI.CategoriesList.Items.Cast<ListViewItem>().Select(C => C.Text));
             Assert.Equal("2 bookmarks, 2 categories", Find<StatusStrip>(UI, "ssMain").Items[0].Text);
-        }
+        });
 
         [Fact]
-        public void TrialStartsOnAFreshFolderAndEndsAfterTwoWeeks()
+        public void TrialStartsOnAFreshFolderAndEndsAfterTwoWeeks() => OnUIThread(() =>
         {
-            PSModel M = LoadModel();
+            PSModel M = new PSModel(false);
+            M.LoadModelData();
             int DaysLeft = 0;
             Assert.True(M.CTT(ref DaysLeft));
             Assert.Equal(14, DaysLeft);
@@ -59,10 +58,10 @@ namespace AldaLix.BookmarkManager.Tests
             Sql("DELETE FROM trial");
             M.BookmarksObj.AddBookmark("Example", "http://example.invalid/");
             Assert.False(M.CTT(ref DaysLeft));
-        }
+        });
 
         [Fact]
-        public void DataStoreKeepsItsRules()
+        public void DataStoreKeepsItsRules() => OnUIThread(() =>
         {
             PSModel M = LoadModel();
             int ID = M.BookmarksObj.AddBookmark("Example", "http://example.invalid/");
@@ -87,6 +86,6 @@ namespace AldaLix.BookmarkManager.Tests
 
             // What is left loads again.
             Assert.Single(LoadModel().BookmarksObj.BookmarksDic);
-        }
+        });
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows.Forms;
 using AldaLix;
@@ -15,11 +17,49 @@ namespace AldaLix.BookmarkManager.Tests
 {
     /// <summary>
     /// Each test gets a fresh files folder (ApplicationData is XDG_CONFIG_HOME under Mono) and
-    /// drives the program's windows from this thread's message loop.
+    /// drives the program's windows from one UI thread's message loop, the same for every test.
     /// </summary>
     public abstract class UITest : IDisposable
     {
+        private static readonly BlockingCollection<Action> s_UIWork = new BlockingCollection<Action>();
         private readonly string m_ConfigHome;
+
+        static UITest()
+        {
+            Thread UIThread = new Thread(() =>
+            {
+                foreach (Action Work in s_UIWork.GetConsumingEnumerable())
+                {
+                    Work();
+                }
+            });
+            UIThread.IsBackground = true;
+            UIThread.SetApartmentState(ApartmentState.STA);
+            UIThread.Start();
+        }
+
+        protected static void OnUIThread(Action Body)
+        {
+            Exception Failure = null;
+            ManualResetEventSlim Done = new ManualResetEventSlim();
+            s_UIWork.Add(() =>
+            {
+                try
+                {
+                    Body();
+                }
+                catch (Exception e)
+                {
+                    Failure = e;
+                }
+                Done.Set();
+            });
+            Done.Wait();
+            if (Failure != null)
+            {
+                ExceptionDispatchInfo.Capture(Failure).Throw();
+            }
+        }
 
         protected UITest()
         {
@@ -30,10 +70,13 @@ namespace AldaLix.BookmarkManager.Tests
 
         public virtual void Dispose()
         {
-            foreach (Form F in OpenForms())
+            OnUIThread(() =>
             {
-                F.Dispose();
-            }
+                foreach (Form F in OpenForms())
+                {
+                    F.Dispose();
+                }
+            });
             Directory.Delete(m_ConfigHome, true);
         }
 
@@ -46,6 +89,9 @@ namespace AldaLix.BookmarkManager.Tests
         {
             PSModel M = new PSModel(false);
             M.LoadModelData();
+            // As at the program's start, which begins the trial on a fresh folder.
+            int DaysLeft = 0;
+            M.CTT(ref DaysLeft);
             return M;
         }
 
@@ -118,7 +164,8 @@ namespace AldaLix.BookmarkManager.Tests
 
         protected static void ClickMenu(Form F, string Name)
         {
-            F.MainMenuStrip.Items.Find(Name, true)[0].PerformClick();
+            F.MainMenuStrip.Items.Cast<ToolStripMenuItem>().SelectMany(Menu => Menu.DropDownItems.Cast<ToolStripItem>())
+                .Single(Item => Item.Name == Name).PerformClick();
         }
 
         protected static void ClickButton(Form F, string Name)
