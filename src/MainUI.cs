@@ -103,7 +103,6 @@ namespace AldaLix.BookmarkManager
             m_AppModel.ContactsObj.LoadContacts();
 
             FillCategoriesList();
-            UpdateStatusBarWithCounts();
             StartThread(new ListProcessor(this, true).ListThread);
         }
 
@@ -272,6 +271,7 @@ namespace AldaLix.BookmarkManager
             {
                 lvCategories.Items.Add(P.Value.Text).Tag = P.Key;
             }
+            UpdateStatusBarWithCounts();
         }
 
         // Fills BookmarksList with these bookmarks in this order, ending any search.
