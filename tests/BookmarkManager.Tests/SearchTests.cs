@@ -55,6 +55,10 @@ namespace AldaLix.BookmarkManager.Tests
             Assert.True(UI.BookmarksList.Visible && !UI.SearchResultsList.Visible);
             Assert.Equal(3, UI.BookmarksList.Items.Count);
             Assert.False(UI.SearchActive);
+
+            // The watcher ends within its half-second poll, with one last search of the empty box.
+            System.DateTime Cleared = System.DateTime.Now;
+            Pump(() => System.DateTime.Now > Cleared.AddSeconds(1.5));
         });
 
         [Fact]
