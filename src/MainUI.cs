@@ -221,7 +221,7 @@ namespace AldaLix.BookmarkManager
 
         public void AddNewRow(int ID, string FavIconHash)
         {
-            lvBookmarks.Items.Add(UpdateRow(new ListViewItem(new string[] { "", "", "" }) { Tag = ID }));
+            lvBookmarks.Items.Add(NewRow(ID));
             UpdateStatusBarWithCounts();
         }
 
@@ -250,6 +250,11 @@ namespace AldaLix.BookmarkManager
             }
 
             return Row;
+        }
+
+        private ListViewItem NewRow(int ID)
+        {
+            return UpdateRow(new ListViewItem(new string[] { "", "", "" }) { Tag = ID });
         }
 
         // Every row of both lists, after bookmarks or categories changed.
@@ -282,7 +287,7 @@ namespace AldaLix.BookmarkManager
             lvBookmarks.Items.Clear();
             foreach (int ID in IDs)
             {
-                AddNewRow(ID, "");
+                lvBookmarks.Items.Add(NewRow(ID));
             }
         }
 
@@ -368,7 +373,10 @@ namespace AldaLix.BookmarkManager
                 {
                     Helper.DisplayMessageBox("Another bookmark already has this name and address.", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
-                RefreshRows();
+                else
+                {
+                    RefreshRows();
+                }
             }
         }
 
