@@ -107,20 +107,24 @@ namespace AldaLix.BookmarkManager
 
                 WebRequest request = WebRequest.Create(MyURL);
                 request.Timeout = 2000;
-                WebResponse response = request.GetResponse();
-                Stream ResponseStream = null;
-
-                // With no positive Content-Length the stream stays null, FromStream throws, and
-                // the catch returns "".
-                if (response.ContentLength > 0)
+                // The response is closed once the icon is read, so the connection to the host is
+                // free for the next request.
+                using (WebResponse response = request.GetResponse())
                 {
-                    ResponseStream = response.GetResponseStream();
+                    Stream ResponseStream = null;
+
+                    // With no positive Content-Length the stream stays null, FromStream throws, and
+                    // the catch returns "".
+                    if (response.ContentLength > 0)
+                    {
+                        ResponseStream = response.GetResponseStream();
+                    }
+
+                    Image MyImage = Image.FromStream(ResponseStream);
+                    Icon MyIcon = Icon.FromHandle(((Bitmap)MyImage).GetHicon());
+
+                    return StoreFavIcon(MyIcon);
                 }
-
-                Image MyImage = Image.FromStream(ResponseStream);
-                Icon MyIcon = Icon.FromHandle(((Bitmap)MyImage).GetHicon());
-
-                return StoreFavIcon(MyIcon);
             }
             catch (Exception)
             {

@@ -58,24 +58,41 @@ namespace AldaLix.BookmarkManager.Tests
             Site.Prefixes.Add("http://localhost:80/");
             Site.Start();
             string Asked = null;
+            // The site answers every request, as a real one would.
             Thread Server = new Thread(() =>
             {
-                HttpListenerContext C = Site.GetContext();
-                Asked = C.Request.Url.AbsolutePath;
-                C.Response.ContentLength64 = IconBytes.Length;
-                C.Response.OutputStream.Write(IconBytes, 0, IconBytes.Length);
-                C.Response.Close();
+                try
+                {
+                    while (true)
+                    {
+                        HttpListenerContext C = Site.GetContext();
+                        Asked = C.Request.Url.AbsolutePath;
+                        C.Response.ContentLength64 = IconBytes.Length;
+                        C.Response.OutputStream.Write(IconBytes, 0, IconBytes.Length);
+                        C.Response.Close();
+                    }
+                }
+                catch (Exception)
+                {
+                }
             });
+            Server.IsBackground = true;
             Server.Start();
             MainUI UI = StartMainUI();
 
-            AnswerBookmark("Local site", "http://localhost/docs/page.html");
-            ClickMenu(UI, "mnuNewBookmark");
+            // Every bookmark of the site gets its icon, not only the first two.
+            foreach (string Page in new[] { "Local site", "Second page", "Third page" })
+            {
+                AnswerBookmark(Page, "http://localhost/docs/" + Page.Replace(' ', '-') + ".html");
+                ClickMenu(UI, "mnuNewBookmark");
+            }
             Site.Stop();
             Assert.Equal("/favicon.ico", Asked);
             string SiteIcon = Row(UI.BookmarksList, "Local site").ImageKey;
             Assert.NotEqual("default", SiteIcon);
             Assert.True(UI.BookmarksList.SmallImageList.Images.ContainsKey(SiteIcon));
+            Assert.Equal(SiteIcon, Row(UI.BookmarksList, "Second page").ImageKey);
+            Assert.Equal(SiteIcon, Row(UI.BookmarksList, "Third page").ImageKey);
 
             string NotesFile = Path.Combine(FilesFolder, "notes.txt");
             File.WriteAllText(NotesFile, "notes");
@@ -91,8 +108,8 @@ namespace AldaLix.BookmarkManager.Tests
             Func<string> Message = AnswerMessageBox(DialogResult.OK);
             ClickMenu(UI, "mnuNewBookmark");
             Assert.Equal("This bookmark already exists.", Message());
-            Assert.Equal(3, UI.BookmarksList.Items.Count);
-            Assert.Equal(3, LoadModel().BookmarksObj.GetBookmarksCount());
+            Assert.Equal(5, UI.BookmarksList.Items.Count);
+            Assert.Equal(5, LoadModel().BookmarksObj.GetBookmarksCount());
         });
 
         [Fact]
