@@ -377,6 +377,7 @@ namespace AldaLix.BookmarkManager
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Bookmark Manager";
             this.Load += new System.EventHandler(this.MainUI_Load);
+            this.Shown += new System.EventHandler(this.MainUI_Shown);
             this.msMain.ResumeLayout(false);
             this.msMain.PerformLayout();
             this.pnlSearch.ResumeLayout(false);

@@ -103,7 +103,19 @@ namespace AldaLix.BookmarkManager
             m_AppModel.ContactsObj.LoadContacts();
 
             FillCategoriesList();
-            StartThread(new ListProcessor(this, true).ListThread);
+        }
+
+        /// <summary>
+        /// The listing starts once the window is shown. Under Mono, Load runs while the window's
+        /// handle is still being made, when the listing thread's Invokes would run on that thread
+        /// rather than the UI thread. A window that Load closed lists nothing.
+        /// </summary>
+        private void MainUI_Shown(object sender, EventArgs e)
+        {
+            if (!this.IsDisposed)
+            {
+                StartThread(new ListProcessor(this, true).ListThread);
+            }
         }
 
         private void StartThread(ThreadStart Method)
