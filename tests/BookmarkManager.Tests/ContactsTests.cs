@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
+using System.Threading;
 using AldaLix;
 using Xunit;
 
@@ -36,9 +37,15 @@ namespace AldaLix.BookmarkManager.Tests
         {
             string FeedFile = Path.Combine(FilesFolder, "contacts.xml");
             WriteSettings("1", FeedFile);
-            File.WriteAllText(FeedFile, Feed);
+            // The feed is a pipe, written once the progress dialog is seen: the fetch waits on it,
+            // so the dialog cannot close before the check reads its title.
+            Mono.Unix.Native.Syscall.mkfifo(FeedFile, Mono.Unix.Native.FilePermissions.ACCESSPERMS);
             string Title = null;
-            WhenShown<WorkerThreadProgress>(D => Title = D.Text);
+            WhenShown<WorkerThreadProgress>(D =>
+            {
+                Title = D.Text;
+                new Thread(() => File.WriteAllText(FeedFile, Feed)).Start();
+            });
 
             MainUI UI = StartMainUI();
 
