@@ -44,7 +44,14 @@ namespace AldaLix.BookmarkManager.Tests
             WhenShown<WorkerThreadProgress>(D =>
             {
                 Title = D.Text;
-                new Thread(() => File.WriteAllText(FeedFile, Feed)).Start();
+                // Written past FileStream, whose sharing check refuses a writer while the fetch holds it.
+                new Thread(() =>
+                {
+                    using (StreamWriter Writer = new StreamWriter(new Mono.Unix.UnixFileInfo(FeedFile).Open(Mono.Unix.Native.OpenFlags.O_WRONLY)))
+                    {
+                        Writer.Write(Feed);
+                    }
+                }).Start();
             });
 
             MainUI UI = StartMainUI();
