@@ -124,6 +124,7 @@ namespace AldaLix.BookmarkManager
                 this.lvLabels.Sort();
                 this.lvLabels.EnsureVisible( lviTag.Index );
             }
+            frmNewLabel.Dispose();
         }
         #region Windows Form Designer generated code
 

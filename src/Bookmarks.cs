@@ -199,7 +199,7 @@ namespace AldaLix.BookmarkManager
         /// <summary>
         /// Returns false without changing anything when another bookmark already has this name and
         /// address. Otherwise the dictionary entry is replaced by a new object that keeps the old
-        /// launch count and last access.
+        /// launch count, last access and tags.
         /// </summary>
         public bool UpdateBookmark(int BookmarkID, string Name, string Address)
         {
@@ -233,6 +233,8 @@ namespace AldaLix.BookmarkManager
             DateTime LastAccess = BookmarksDic[BookmarkID].LastAccess;
 
             Bookmark B = new Bookmark(m_Model, BookmarkID, Name, Address, FavIcon, LaunchCount, LastAccess);
+            B.Tags.AddRange(BookmarksDic[BookmarkID].Tags);
+            B.UpdateTagString();
             BookmarksDic[BookmarkID] = B;
 
             UpdateBookmarkInIndex(B);

@@ -113,9 +113,9 @@ namespace AldaLix.BookmarkManager
                 {
                     Stream ResponseStream = null;
 
-                    // With no positive Content-Length the stream stays null, FromStream throws, and
-                    // the catch returns "".
-                    if (response.ContentLength > 0)
+                    // An empty response leaves the stream null, FromStream throws, and the catch
+                    // returns "". An unknown length (-1, as when chunked) is still read.
+                    if (response.ContentLength != 0)
                     {
                         ResponseStream = response.GetResponseStream();
                     }

@@ -76,6 +76,7 @@ namespace AldaLix.BookmarkManager
                 lvLabels.EnsureVisible(lvItem.Index);
                 m_bUpdateMainList = true;
             }
+            NLDialog.Dispose();
         }
 
         private void lvLabels_SelectedIndexChanged(object sender, EventArgs e)
@@ -116,6 +117,7 @@ namespace AldaLix.BookmarkManager
                     lvLabels.EnsureVisible(lvLabels.SelectedItems[0].Index);
                     m_bUpdateMainList = true;
                 }
+                RLDialog.Dispose();
             }
         }
 

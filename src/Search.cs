@@ -193,7 +193,8 @@ namespace AldaLix.BookmarkManager
                 throw new Exception("Index writer is open.");
             }
 
-            // Replaces the directory that Open set without closing it first.
+            // Replaces the directory that Open set, closing that one first.
+            m_Directory.Dispose();
             m_Directory = FSDirectory.Open(m_IndexPath);
             m_Searcher = new IndexSearcher(DirectoryReader.Open(m_Directory));
         }

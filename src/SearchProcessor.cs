@@ -151,6 +151,9 @@ namespace AldaLix.BookmarkManager
             }
             catch (Exception e)
             {
+                // An abort from ShutdownSCThread is reset, so the menus and busy state below are
+                // still restored.
+                if (e is ThreadAbortException) Thread.ResetAbort();
                 // The message must match the thrown literal exactly. Any other exception is logged
                 // as a real failure.
                 if ("ABORT-SEARCH" == e.Message)

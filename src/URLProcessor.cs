@@ -100,7 +100,7 @@ namespace AldaLix.BookmarkManager
                     CheckDepth(node.XPath);
                     // Best we can do here is glean the heading information and save it off to the
                     // side.
-                    IL.Push(node.InnerText);
+                    IL.Push(System.Web.HttpUtility.HtmlDecode(node.InnerText));
                 }
                 else if (node.Name.ToLower() == "a")
                 {
@@ -123,7 +123,7 @@ namespace AldaLix.BookmarkManager
                     // An anchor without href gets a null URL. It is skipped but still steps the
                     // progress bar.
                     HtmlAttribute HrefAttribute = node.Attributes["href"];
-                    string LabelURL = HrefAttribute != null ? HrefAttribute.Value : null;
+                    string LabelURL = HrefAttribute != null ? System.Web.HttpUtility.HtmlDecode(HrefAttribute.Value) : null;
 
                     // Now we've got all the bits, add the row(s).
                     if (LabelName != null && LabelURL != null && 

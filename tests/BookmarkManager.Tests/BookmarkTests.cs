@@ -116,14 +116,18 @@ namespace AldaLix.BookmarkManager.Tests
         public void EditShowsAtOnceAndAClashWithAnotherIsRefused() => OnUIThread(() =>
         {
             PSModel M = LoadModel();
-            M.BookmarksObj.AddBookmark("First", "http://first.invalid/");
+            int First = M.BookmarksObj.AddBookmark("First", "http://first.invalid/");
             M.BookmarksObj.AddBookmark("Second", "http://second.invalid/");
+            M.BookmarksObj.BookmarksDic[First].AssignTag(M.TagsObj.AddTag("news").ID);
             MainUI UI = StartMainUI();
 
             Select(UI, "First");
             AnswerBookmark("Renamed", "http://renamed.invalid/");
             ClickMenu(UI, "mnuEditBookmark");
             Assert.Equal("http://renamed.invalid/", Row(UI.BookmarksList, "Renamed").SubItems[1].Text);
+            // The edited bookmark keeps its categories, in the list and in the index.
+            Assert.Equal("news", Row(UI.BookmarksList, "Renamed").SubItems[2].Text);
+            Assert.Equal(new[] { First }, UI.AppModel.BookmarksObj.SearchBookmarks("categories:news"));
             Assert.Contains(LoadModel().BookmarksObj.BookmarksDic.Values, B => B.Title == "Renamed");
 
             Select(UI, "Renamed");

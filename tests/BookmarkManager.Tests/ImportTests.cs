@@ -17,7 +17,7 @@ namespace AldaLix.BookmarkManager.Tests
             "        </DL><p>\n" +
             "        <DT><A HREF=\"http://gamma.invalid/\">Gamma</A>\n" +
             "    </DL><p>\n" +
-            "    <DT><A HREF=\"http://delta.invalid/\">Delta</A>\n" +
+            "    <DT><A HREF=\"http://delta.invalid/?a=1&amp;b=2\">Delta</A>\n" +
             "</DL><p>\n";
 
         private static string WriteFile(string Name, string Text)
@@ -48,6 +48,7 @@ namespace AldaLix.BookmarkManager.Tests
             Assert.Equal("Projects, Work", Categories(UI, "Beta & Co"));
             Assert.Equal("Projects", Categories(UI, "Gamma"));
             Assert.Equal("", Categories(UI, "Delta"));
+            Assert.Equal("http://delta.invalid/?a=1&b=2", Row(UI.BookmarksList, "Delta").SubItems[1].Text);
             Assert.Equal(new[] { "Projects", "Work" }, Titles(UI.CategoriesList));
 
             UI.ImportFromHTML(ImportFile);

@@ -51,14 +51,25 @@ namespace AldaLix.BookmarkManager.Tests
             Assert.Empty(Search(UI, "\"garden"));
             Assert.Equal(new[] { UI }, OpenForms());
 
+            // The last search of the empty box stalls past the watcher's wait, so it is aborted.
+            bool Stalled = false;
+            UI.CursorChanged += (s, e) =>
+            {
+                if (!Stalled) UI.BeginInvoke(new System.Action(() => System.Threading.Thread.Sleep(2500)));
+                Stalled = true;
+            };
             Find<TextBox>(UI, "txtSearch").Text = "";
             Assert.True(UI.BookmarksList.Visible && !UI.SearchResultsList.Visible);
             Assert.Equal(3, UI.BookmarksList.Items.Count);
             Assert.False(UI.SearchActive);
 
-            // The watcher ends within its half-second poll, with one last search of the empty box.
+            // The watcher ends within its half-second poll; the aborted search still gives the
+            // menus and the cursor back.
             System.DateTime Cleared = System.DateTime.Now;
-            Pump(() => System.DateTime.Now > Cleared.AddSeconds(1.5));
+            Pump(() => System.DateTime.Now > Cleared.AddSeconds(4));
+            Assert.True(Stalled);
+            Assert.True(Find<MenuStrip>(UI, "msMain").Enabled);
+            Assert.Equal(Cursors.Default, UI.Cursor);
         });
 
         [Fact]
