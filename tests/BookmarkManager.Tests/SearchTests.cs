@@ -65,11 +65,8 @@ namespace AldaLix.BookmarkManager.Tests
 
             // The watcher ends within its half-second poll; the aborted search still gives the
             // menus and the cursor back.
-            System.DateTime Cleared = System.DateTime.Now;
-            Pump(() => System.DateTime.Now > Cleared.AddSeconds(4));
-            Assert.True(Stalled);
-            Assert.True(Find<MenuStrip>(UI, "msMain").Enabled);
-            Assert.Equal(Cursors.Default, UI.Cursor);
+            Pump(() => Stalled);
+            Pump(() => Find<MenuStrip>(UI, "msMain").Enabled && UI.Cursor == Cursors.Default);
         });
 
         [Fact]
