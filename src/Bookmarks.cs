@@ -146,7 +146,7 @@ namespace AldaLix.BookmarkManager
 
                 // Add bookmark to internal object
                 Bookmark B = new Bookmark(m_Model, ID, Name, Address, FavIcon, 0, new DateTime(1900, 1, 1));
-                BookmarksDic.Add(((Bookmark)B).ID, (Bookmark)B);
+                BookmarksDic.Add(B.ID, B);
 
                 AddBookmarkToIndex(B);
             }
@@ -208,9 +208,7 @@ namespace AldaLix.BookmarkManager
                 return false;
             }
 
-            string FavIcon = "";
-
-            FavIcon = m_Model.FavIconsObj.AddFavIcon(Address);
+            string FavIcon = m_Model.FavIconsObj.AddFavIcon(Address);
 
             m_Model.DBHelperObj.ClearParameters();
             m_Model.DBHelperObj.AddParameters("bookmarkname", Helper.Truncate(Name.Trim(), 255));

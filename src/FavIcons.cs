@@ -139,10 +139,9 @@ namespace AldaLix.BookmarkManager
             try
             {
                 ImageConverter ImgConverter = new ImageConverter();
-                byte[] ImageBytes = new byte[1];
                 // Hashing the converted bitmap bytes rather than the source file means the same
                 // picture from a file or from the web gets one key.
-                ImageBytes = (byte[])ImgConverter.ConvertTo(IconObject.ToBitmap(), ImageBytes.GetType());
+                byte[] ImageBytes = (byte[])ImgConverter.ConvertTo(IconObject.ToBitmap(), typeof(byte[]));
 
                 SHA1Managed SHA1Hasher = new SHA1Managed();
                 string ImageHash = Convert.ToBase64String(SHA1Hasher.ComputeHash(ImageBytes));

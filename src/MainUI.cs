@@ -209,7 +209,7 @@ namespace AldaLix.BookmarkManager
 
         public ListView GetActiveListView()
         {
-            return lvSearchResults.Visible ? (ListView)lvSearchResults : lvBookmarks;
+            return lvSearchResults.Visible ? lvSearchResults : lvBookmarks;
         }
 
         /// <summary>

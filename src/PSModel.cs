@@ -40,7 +40,7 @@ namespace AldaLix.BookmarkManager
         }
 
         public PSModel(bool bDebug)
-            :base((Products)Products.PlanSharp, 3, bDebug)
+            :base(Products.PlanSharp, 3, bDebug)
         {
             m_BookmarksObj = null;
             m_TagsObj = null;

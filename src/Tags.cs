@@ -88,11 +88,10 @@ namespace AldaLix.BookmarkManager
 
                 if (m_Model.DBHelperObj.HasRows())
                 {
-                    int? ID = 0;
                     m_Model.DBHelperObj.ReadFirst();
                     int OrdinalID = m_Model.DBHelperObj.GetOrdinal("tag_id");
 
-                    ID = m_Model.DBHelperObj.GetInt32(OrdinalID);
+                    int? ID = m_Model.DBHelperObj.GetInt32(OrdinalID);
                     T = new Tag((int)ID, TagStr);
                     TagsDic.Add((int)ID, T);
                 }
