@@ -74,7 +74,7 @@ namespace AldaLix.BookmarkManager
             this.bttnRename.TabIndex = 2;
             this.bttnRename.Text = "&Rename";
             this.bttnRename.UseVisualStyleBackColor = true;
-            this.bttnRename.Click += new System.EventHandler(this.bttnAdd_Click);
+            this.bttnRename.Click += new System.EventHandler(this.bttnRename_Click);
             //
             // bttnCancel
             //
@@ -120,8 +120,8 @@ namespace AldaLix.BookmarkManager
         //-----------------------------------------------
         public MainUI MainUIWindow
         {
-            // Must be set before Rename is clicked, because bttnAdd_Click reaches AppModel through
-            // it.
+            // Must be set before Rename is clicked, because bttnRename_Click reaches AppModel
+            // through it.
             set { m_MainUIWindow = value; }
         }
 
@@ -150,7 +150,7 @@ namespace AldaLix.BookmarkManager
         /// The database is renamed before m_Tag is replaced. The new Tag keeps the same ID with the
         /// new text.
         /// </summary>
-        private void bttnAdd_Click(object sender, System.EventArgs e)
+        private void bttnRename_Click(object sender, System.EventArgs e)
         {
             // Change the tag in the database.
             m_MainUIWindow.AppModel.TagsObj.RenameTag(m_Tag.ID, txtLabel.Text);
