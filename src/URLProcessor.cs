@@ -50,9 +50,9 @@ namespace AldaLix.BookmarkManager
         /// Number of dl levels at the last h3 or a visited; it starts at 0.
         /// </summary>
         private int DLDepth;
-        // Keep track of the current path depth so we can pop the
-        // label ().
-        private Stack<string> IL = new Stack<string>();
+        // Keep track of the headings on the current path so we can pop
+        // a label when we go up.
+        private Stack<string> Headings = new Stack<string>();
 
         /// <summary>
         /// Pops one heading per level climbed, e.g. depth 3 to 1 pops two. Popping an empty stack
@@ -73,7 +73,7 @@ namespace AldaLix.BookmarkManager
                     // worrying about what they actually mean.
                     try
                     {
-                        IL.Pop();
+                        Headings.Pop();
                     }
                     catch (Exception)
                     {
@@ -96,26 +96,26 @@ namespace AldaLix.BookmarkManager
                 // Tag names are compared case-insensitively.
                 if (node.Name.ToLower() == "h3")
                 {
-                    // Adjust for the level of nested nodes (&lt;dl>).
+                    // Adjust for the level of nested nodes (<dl>).
                     CheckDepth(node.XPath);
                     // Best we can do here is glean the heading information and save it off to the
                     // side.
-                    IL.Push(System.Web.HttpUtility.HtmlDecode(node.InnerText));
+                    Headings.Push(System.Web.HttpUtility.HtmlDecode(node.InnerText));
                 }
                 else if (node.Name.ToLower() == "a")
                 {
-                    // Adjust for the level of nested nodes (&lt;dl>).
+                    // Adjust for the level of nested nodes (<dl>).
                     CheckDepth(node.XPath);
-                    // At this point, we are dealing with a true &lt;a> tag, so the Information Label is based 
+                    // At this point, we are dealing with a true <a> tag, so the Information Label is based 
                     // upon the heading data we have accumulated.
-                    string[] h = IL.ToArray();
+                    string[] HeadingTexts = Headings.ToArray();
                     // ToArray returns the top of the stack first, so the innermost heading leads.
                     // "Work" under "Projects" gives "Work, Projects".
-                    string l = "";
-                    for (int i = 0; i < IL.Count; i++)
+                    string Labels = "";
+                    for (int i = 0; i < Headings.Count; i++)
                     {
-                        if (i == 0) l += h[i];
-                        else l += ", " + h[i];
+                        if (i == 0) Labels += HeadingTexts[i];
+                        else Labels += ", " + HeadingTexts[i];
                     }
 
                     // Add that HREF, innit
@@ -131,7 +131,7 @@ namespace AldaLix.BookmarkManager
                     {
                         m_NewBookmarkID = 0;
                         m_NewFavIconHash = "";
-                        m_MainUIWindow.ImportAddBookmark(LabelName, LabelURL, l, out m_NewBookmarkID, out m_NewFavIconHash);
+                        m_MainUIWindow.ImportAddBookmark(LabelName, LabelURL, Labels, out m_NewBookmarkID, out m_NewFavIconHash);
 
                         // Now the bookmark is entered we can add it in the most efficient way possible - i.e. without a 
                         // listing all of the rows again.
@@ -171,10 +171,10 @@ namespace AldaLix.BookmarkManager
             hap.LoadHtml(s);
 
             // Now get the list of URLs.
-            HtmlNodeCollection Scheme = hap.DocumentNode.SelectNodes("//a");
+            HtmlNodeCollection Anchors = hap.DocumentNode.SelectNodes("//a");
 
             // First check that there are URLS!
-            if (Scheme == null)
+            if (Anchors == null)
             {
                 // SelectNodes returns null, not an empty collection, when there are no anchors.
                 m_ProgressDialog.Invoke(new display_error_message_function(display_error_message), new object[] { "The file selected does not contain HTML anchor links." + Environment.NewLine + Environment.NewLine +
@@ -184,13 +184,13 @@ namespace AldaLix.BookmarkManager
             }
 
             // Set the progress bar.
-            m_ProgressDialog.Invoke(new set_progress_max_function(set_progress_max), new object[] { Scheme.Count });
+            m_ProgressDialog.Invoke(new set_progress_max_function(set_progress_max), new object[] { Anchors.Count });
 
             // Process the whole thing!
             ProcessAllNodes(hap.DocumentNode.ChildNodes);
             // Close the dialog.
             System.Threading.Thread.Sleep(1000);
-            // ProcessAllNodes stepped once per anchor, matching the Scheme.Count maximum. The
+            // ProcessAllNodes stepped once per anchor, matching the Anchors.Count maximum. The
             // pause lets the full bar show.
             m_ProgressDialog.Invoke(new close_progress_dialog_function(close_progress_dialog), new object[] { });
         }
