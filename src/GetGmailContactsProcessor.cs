@@ -30,18 +30,17 @@ namespace AldaLix.BookmarkManager
             try
             {
                 RequestSettings requestSettings = new RequestSettings(
-
-                Helper.ProductName, m_AppSettingsObj.GetSetting("smtpusername"), Helper.Decrypt(m_AppSettingsObj.GetSetting("smtppassword")));
+                    Helper.ProductName, m_AppSettingsObj.GetSetting("smtpusername"), Helper.Decrypt(m_AppSettingsObj.GetSetting("smtppassword")));
 
                 // Paging is turned on so the feed returns every contact, not just the first page.
                 requestSettings.AutoPaging = true;
 
                 // Create a ContactsRequest object to retrieve the contact for the user.
                 ContactsRequest cr = new ContactsRequest(requestSettings);
-                Feed<Google.Contacts.Contact> f = cr.GetContacts();
+                Feed<Google.Contacts.Contact> ContactsFeed = cr.GetContacts();
 
                 // Walk through each entry in the feed.
-                foreach (Google.Contacts.Contact entry in f.Entries)
+                foreach (Google.Contacts.Contact entry in ContactsFeed.Entries)
                 {
                     // Emails
                     foreach (EMail email in entry.Emails)
