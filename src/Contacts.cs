@@ -45,6 +45,7 @@ namespace AldaLix.BookmarkManager
 
                     // Modal, so this blocks until the worker closes the dialog.
                     ProgressDlg.ShowDialog();
+                    ProgressDlg.Dispose();
 
                     ImportedFromGmail = true;
                 }

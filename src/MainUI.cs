@@ -369,6 +369,7 @@ namespace AldaLix.BookmarkManager
                     AddNewRow(ID, m_AppModel.BookmarksObj.BookmarksDic[ID].ImageHash);
                 }
             }
+            EBDialog.Dispose();
         }
 
         private void mnuEditBookmark_Click(object sender, EventArgs e)
@@ -390,6 +391,7 @@ namespace AldaLix.BookmarkManager
                     RefreshRows();
                 }
             }
+            EBDialog.Dispose();
         }
 
         private void mnuOpenBookmark_Click(object sender, EventArgs e)
@@ -475,6 +477,7 @@ namespace AldaLix.BookmarkManager
             AssignLabel ALDialog = new AssignLabel();
             ALDialog.MainUIWindow = this;
             ALDialog.ShowDialog(this);
+            ALDialog.Dispose();
             // New Category may have made one even when nothing was assigned.
             FillCategoriesList();
             RefreshRows();
@@ -488,6 +491,7 @@ namespace AldaLix.BookmarkManager
             {
                 RefreshRows();
             }
+            RLDialog.Dispose();
         }
 
         private void mnuManageCategories_Click(object sender, EventArgs e)
@@ -500,6 +504,7 @@ namespace AldaLix.BookmarkManager
                 FillCategoriesList();
                 RefreshRows();
             }
+            MLDialog.Dispose();
         }
 
         private void mnuImportHTML_Click(object sender, EventArgs e)
@@ -510,6 +515,7 @@ namespace AldaLix.BookmarkManager
             {
                 ImportFromHTML(OFDialog.FileName);
             }
+            OFDialog.Dispose();
         }
 
         private void mnuImportExportFile_Click(object sender, EventArgs e)
@@ -520,6 +526,7 @@ namespace AldaLix.BookmarkManager
             {
                 ImportFromExportFile(OFDialog.FileName);
             }
+            OFDialog.Dispose();
         }
 
         /// <summary>
@@ -532,6 +539,7 @@ namespace AldaLix.BookmarkManager
             ProgressDlg.DialogMessage = "Importing bookmarks...";
             ProgressDlg.WorkerThread = new URLProcessor(this, ProgressDlg, ImportFile);
             ProgressDlg.ShowDialog(this);
+            ProgressDlg.Dispose();
             FillCategoriesList();
         }
 
@@ -545,6 +553,7 @@ namespace AldaLix.BookmarkManager
             ProgressDlg.DialogMessage = "Importing bookmarks...";
             ProgressDlg.WorkerThread = new BMEProcessor(this, ProgressDlg, ImportFile);
             ProgressDlg.ShowDialog(this);
+            ProgressDlg.Dispose();
             FillCategoriesList();
         }
 
